@@ -1166,7 +1166,7 @@ namespace jsmysqlobject
                     imgbytearray = new byte[fs.Length];
                     fs.Read(imgbytearray, 0, imgbytearray.Length);
                     fs.Close();
-                    MySqlParameter p1 = new MySqlParameter("@Image", MySqlDbType.Byte, imgbytearray.Length, ParameterDirection.Input, false, 0, 0, null, DataRowVersion.Current, imgbytearray);
+                    MySqlParameter p1 = new MySqlParameter("@Image", MySqlDbType.LongBlob, imgbytearray.Length, ParameterDirection.Input, false, 0, 0, null, DataRowVersion.Current, imgbytearray);
                     cmd.Parameters.Add(p1);
                     cmd.ExecuteNonQuery();
                     cmd.Dispose();

@@ -41,7 +41,7 @@ namespace brarilia
 		private static void CheckFileSize()
 		{
 			string filePath = AppDomain.CurrentDomain.BaseDirectory + "\\errorlog\\errorLog.txt";
-			string bakPath = AppDomain.CurrentDomain.BaseDirectory + "\\errorLog\\history";
+			string bakPath = AppDomain.CurrentDomain.BaseDirectory + "\\errorlog\\history";
 			try
 			{
 				FileInfo fi = new FileInfo(filePath);

@@ -1,0 +1,9 @@
+namespace valbeVia.Control
+{
+	/// <summary>
+	/// Tab strip item that TabStripItemChangedEventArgs carries.
+	/// </summary>
+	public class FATabStripItem
+	{
+	}
+}

@@ -1,0 +1,25 @@
+#!/usr/bin/env bash
+# Builds every part and runs the tests, with the servers they need started on loopback and stopped after:
+# MariaDB (a private instance in a temporary folder). Settings come from the environment.
+set -eu
+cd "$(dirname "$0")"
+export MONO_IOMAP=all
+: "${MYSQL_PORT:=3307}" "${MYSQL_DATABASE:=jstest}" "${MYSQL_USER:=jstest}" "${MYSQL_PASSWORD:=jstest}"
+run=$(mktemp -d)
+pids=()
+cleanup() { for p in "${pids[@]}"; do kill "$p" 2>/dev/null || true; done; wait 2>/dev/null || true; rm -rf "$run"; }
+trap cleanup EXIT
+
+mariadb-install-db --no-defaults --datadir="$run/mysql" --user="$(id -un)" >"$run/mysql-install.log" 2>&1
+mariadbd --no-defaults --datadir="$run/mysql" --socket="$run/mysql.sock" --port="$MYSQL_PORT" \
+  --bind-address=127.0.0.1 --user="$(id -un)" --skip-log-bin >"$run/mysql.log" 2>&1 &
+pids+=($!)
+for i in $(seq 60); do [ -S "$run/mysql.sock" ] && break; sleep 0.5; done
+mariadb --no-defaults -uroot --socket="$run/mysql.sock" -e "
+  CREATE DATABASE \`$MYSQL_DATABASE\`;
+  CREATE USER '$MYSQL_USER'@'127.0.0.1' IDENTIFIED BY '$MYSQL_PASSWORD';
+  GRANT ALL ON *.* TO '$MYSQL_USER'@'127.0.0.1';"
+export MYSQL_CONNECTION_STRING="Server=127.0.0.1;Port=$MYSQL_PORT;Database=$MYSQL_DATABASE;Uid=$MYSQL_USER;Pwd=$MYSQL_PASSWORD;SslMode=Disabled"
+
+dotnet build tests/BackEnd.Tests.csproj -nologo -v q
+xvfb-run -a dotnet test tests/BackEnd.Tests.csproj --no-build -nologo "$@"
