@@ -90,9 +90,6 @@ namespace dranono {
 				if (SMTPPort > 0) {
 					smtpClient.Port = SMTPPort;
 				}
-				// Keep this before the Credentials assignment, which replaces the default
-				// credentials it sets; reversed, the explicit login would be dropped.
-				smtpClient.UseDefaultCredentials = true;
 				smtpClient.Credentials = new System.Net.NetworkCredential(mUsername, mPassword);
 				smtpClient.EnableSsl = EnableSsl;
 				smtpClient.Send(mailMessage);
