@@ -9,6 +9,7 @@ namespace BackEnd.Tests
 	public class CallRecordTests
 	{
 		[Theory]
+		[InlineData(0)]
 		[InlineData(2)]
 		public void CallInIsInsertedUpdatedByIdAndByRecordNoAndRead(int dbType)
 		{
@@ -44,6 +45,7 @@ namespace BackEnd.Tests
 		}
 
 		[Theory]
+		[InlineData(0)]
 		[InlineData(2)]
 		public void CallOutIsInsertedUpdatedByIdAndByRecordNoAndRead(int dbType)
 		{

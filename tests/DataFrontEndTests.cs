@@ -17,6 +17,7 @@ namespace BackEnd.Tests
 		}
 
 		[Theory]
+		[InlineData(0)]
 		[InlineData(2)]
 		public void ExcuteSQLRunsEachFormAndAddNewRecordReturnsTheNewId(int dbType)
 		{
@@ -35,6 +36,7 @@ namespace BackEnd.Tests
 		}
 
 		[Theory]
+		[InlineData(0)]
 		[InlineData(2)]
 		public void QueriesReadRowsIntoEachForm(int dbType)
 		{
@@ -65,6 +67,7 @@ namespace BackEnd.Tests
 		}
 
 		[Theory]
+		[InlineData(0)]
 		[InlineData(2)]
 		public void RecordTableAndCountsReadTheRecordings(int dbType)
 		{
@@ -95,6 +98,7 @@ namespace BackEnd.Tests
 		}
 
 		[Theory]
+		[InlineData(0)]
 		[InlineData(2)]
 		public void AFileStoredInABinaryFieldReadsBack(int dbType)
 		{
@@ -114,6 +118,7 @@ namespace BackEnd.Tests
 		}
 
 		[Theory]
+		[InlineData(0)]
 		[InlineData(2)]
 		public void DeleteRecordTableDataRemovesTheRowsAndTheirFiles(int dbType)
 		{
@@ -136,6 +141,7 @@ namespace BackEnd.Tests
 		}
 
 		[Theory]
+		[InlineData(0)]
 		[InlineData(2)]
 		public void GetRecordTableListNamesTheTables(int dbType)
 		{
@@ -149,6 +155,7 @@ namespace BackEnd.Tests
 		}
 
 		[Theory]
+		[InlineData(0)]
 		[InlineData(2)]
 		public void CheckAndExcuteUpdateScriptRunsEachScriptOnceAndDeletesIt(int dbType)
 		{
@@ -163,6 +170,24 @@ namespace BackEnd.Tests
 
 			Assert.Equal(2, Data.GetRowsCount(conn, dbType, "select * from product"));
 			Assert.Equal(new[] { "readme.txt" }, Directory.GetFiles(dir).Select(Path.GetFileName).ToArray());
+		}
+
+		[Theory]
+		[InlineData(0)]
+		public void OpenConnectionIsSharedUntilCloseConnectionAndBackupCopiesTheDatabase(int dbType)
+		{
+			string conn = Databases.Fresh(dbType);
+			string other = Path.Combine(Databases.NewFolder("other"), "other.mdb");
+			Data.OpenConnection(conn, dbType);
+			Data.ExcuteSQL(conn.Replace(Databases.AccessFile, other), dbType, "insert into product (product_no) values ('shared')");
+			Assert.Equal(1, Data.GetRowsCount(conn, dbType, "select * from product"));
+			Data.CloseConnection(dbType);
+			Assert.Equal(0, Data.GetRowsCount(conn.Replace(Databases.AccessFile, other), dbType, "select * from product"));
+			Data.CloseConnection(dbType);
+
+			string backup = Databases.NewFolder("backup");
+			string copy = Data.BackupDatabase(Databases.AccessFile, dbType, backup);
+			Assert.Equal(File.ReadAllBytes(Databases.AccessFile), File.ReadAllBytes(copy));
 		}
 	}
 }

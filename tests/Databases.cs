@@ -23,10 +23,17 @@ namespace BackEnd.Tests
 			return dir;
 		}
 
+		/// <summary>
+		/// The Access database file.
+		/// </summary>
+		public static readonly string AccessFile = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "jstest.mdb");
+
 		public static string ConnectionString(int dbType)
 		{
 			switch (dbType)
 			{
+				case 0:
+					return "Provider=Microsoft.Jet.OLEDB.4.0;Data Source=" + AccessFile;
 				case 2:
 					return Setting("MYSQL_CONNECTION_STRING");
 			}
@@ -49,6 +56,12 @@ namespace BackEnd.Tests
 		public static string Fresh(int dbType)
 		{
 			string conn = ConnectionString(dbType);
+			if (dbType == 0)
+			{
+				// The Access back end keeps one shared connection: close it before the file goes.
+				jsdataoperate.MainClass.CloseConnection(0);
+				File.Delete(AccessFile);
+			}
 			string[] files = { "access.sql", "sqlserver.sql", "mysql.sql" };
 			string sql = File.ReadAllText(Path.Combine(Root, "schema", files[dbType]));
 			jsdataoperate.MainClass.ExcuteSQL(conn, dbType, sql);

@@ -43,6 +43,7 @@ namespace BackEnd.Tests
 		}
 
 		[Theory]
+		[InlineData(0)]
 		[InlineData(2)]
 		public void ShowProductManagerListsTheProductsOrOpensEmptyAndLogs(int dbType)
 		{

@@ -10,6 +10,7 @@ namespace BackEnd.Tests
 	public class UpdateTests
 	{
 		[Theory]
+		[InlineData(0)]
 		[InlineData(2)]
 		public void StartUpdateRunsTheScriptForTheDatabaseTypeOnce(int dbType)
 		{

@@ -1365,10 +1365,16 @@ namespace jsaccessobject
 					cmd.CommandTimeout = timeout * 1000;
 				}
 				rs = cmd.ExecuteReader();
+				System.Collections.Generic.List<string[]> rows = new System.Collections.Generic.List<string[]>();
 				while(rs.Read())
 				{
-					string recordID = GetContent(rs[0]);
-					string filePath = GetContent(rs[1]);
+					rows.Add(new string[] { GetContent(rs[0]), GetContent(rs[1]) });
+				}
+				rs.Close();
+				foreach(string[] row in rows)
+				{
+					string recordID = row[0];
+					string filePath = row[1];
 
 					cmd.CommandText = "delete from " + TableName + " where record_id=" + recordID;
 					if(cmd.ExecuteNonQuery()>0)
