@@ -1,11 +1,11 @@
 #!/usr/bin/env bash
 # Builds every part and runs the tests, with the servers they need started on loopback and stopped after:
-# MariaDB (a private instance in a temporary folder) and an SMTP server (Debian's aiosmtpd, which keeps what it
+# MariaDB (a private instance in a temporary folder), the SQL Server stand-in (stubs/sqlserver) and an SMTP server (Debian's aiosmtpd, which keeps what it
 # receives in a maildir). Settings come from the environment.
 set -eu
 cd "$(dirname "$0")"
 export MONO_IOMAP=all
-: "${MYSQL_PORT:=3307}" "${SMTP_PORT:=2525}" "${MYSQL_DATABASE:=jstest}" "${MYSQL_USER:=jstest}" "${MYSQL_PASSWORD:=jstest}"
+: "${MYSQL_PORT:=3307}" "${SMTP_PORT:=2525}" "${SQLSERVER_PORT:=14330}" "${MYSQL_DATABASE:=jstest}" "${MYSQL_USER:=jstest}" "${MYSQL_PASSWORD:=jstest}"
 run=$(mktemp -d)
 pids=()
 cleanup() { for p in "${pids[@]}"; do kill "$p" 2>/dev/null || true; done; wait 2>/dev/null || true; rm -rf "$run"; }
@@ -25,6 +25,11 @@ export MYSQL_CONNECTION_STRING="Server=127.0.0.1;Port=$MYSQL_PORT;Database=$MYSQ
 export SMTP_PORT SMTP_MAILDIR="$run/mail"
 /usr/bin/python3 -m aiosmtpd -n -l "127.0.0.1:$SMTP_PORT" -c aiosmtpd.handlers.Mailbox "$SMTP_MAILDIR" >"$run/smtp.log" 2>&1 &
 pids+=($!)
+
+dotnet build stubs/sqlserver/sqlserver.csproj -nologo -v q
+mono stubs/sqlserver/bin/Debug/net48/sqlserver.exe "$SQLSERVER_PORT" "$run/sqlserver" >"$run/sqlserver.log" 2>&1 &
+pids+=($!)
+export SQLSERVER_CONNECTION_STRING="Data Source=127.0.0.1,$SQLSERVER_PORT;Initial Catalog=jstest;User ID=jstest;Password=jstest"
 
 dotnet build tests/BackEnd.Tests.csproj -nologo -v q
 xvfb-run -a dotnet test tests/BackEnd.Tests.csproj --no-build -nologo "$@"

@@ -10,6 +10,7 @@ namespace BackEnd.Tests
 	{
 		[Theory]
 		[InlineData(0)]
+		[InlineData(1)]
 		[InlineData(2)]
 		public void CallInIsInsertedUpdatedByIdAndByRecordNoAndRead(int dbType)
 		{
@@ -46,6 +47,7 @@ namespace BackEnd.Tests
 
 		[Theory]
 		[InlineData(0)]
+		[InlineData(1)]
 		[InlineData(2)]
 		public void CallOutIsInsertedUpdatedByIdAndByRecordNoAndRead(int dbType)
 		{

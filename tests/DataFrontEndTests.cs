@@ -18,6 +18,7 @@ namespace BackEnd.Tests
 
 		[Theory]
 		[InlineData(0)]
+		[InlineData(1)]
 		[InlineData(2)]
 		public void ExcuteSQLRunsEachFormAndAddNewRecordReturnsTheNewId(int dbType)
 		{
@@ -37,6 +38,7 @@ namespace BackEnd.Tests
 
 		[Theory]
 		[InlineData(0)]
+		[InlineData(1)]
 		[InlineData(2)]
 		public void QueriesReadRowsIntoEachForm(int dbType)
 		{
@@ -68,6 +70,7 @@ namespace BackEnd.Tests
 
 		[Theory]
 		[InlineData(0)]
+		[InlineData(1)]
 		[InlineData(2)]
 		public void RecordTableAndCountsReadTheRecordings(int dbType)
 		{
@@ -99,6 +102,7 @@ namespace BackEnd.Tests
 
 		[Theory]
 		[InlineData(0)]
+		[InlineData(1)]
 		[InlineData(2)]
 		public void AFileStoredInABinaryFieldReadsBack(int dbType)
 		{
@@ -119,6 +123,7 @@ namespace BackEnd.Tests
 
 		[Theory]
 		[InlineData(0)]
+		[InlineData(1)]
 		[InlineData(2)]
 		public void DeleteRecordTableDataRemovesTheRowsAndTheirFiles(int dbType)
 		{
@@ -142,6 +147,7 @@ namespace BackEnd.Tests
 
 		[Theory]
 		[InlineData(0)]
+		[InlineData(1)]
 		[InlineData(2)]
 		public void GetRecordTableListNamesTheTables(int dbType)
 		{
@@ -156,6 +162,7 @@ namespace BackEnd.Tests
 
 		[Theory]
 		[InlineData(0)]
+		[InlineData(1)]
 		[InlineData(2)]
 		public void CheckAndExcuteUpdateScriptRunsEachScriptOnceAndDeletesIt(int dbType)
 		{
@@ -174,20 +181,32 @@ namespace BackEnd.Tests
 
 		[Theory]
 		[InlineData(0)]
-		public void OpenConnectionIsSharedUntilCloseConnectionAndBackupCopiesTheDatabase(int dbType)
+		public void OpenConnectionIsSharedUntilCloseConnection(int dbType)
 		{
 			string conn = Databases.Fresh(dbType);
-			string other = Path.Combine(Databases.NewFolder("other"), "other.mdb");
+			string other = conn.Replace(Databases.AccessFile, Path.Combine(Databases.NewFolder("other"), "other.mdb"));
 			Data.OpenConnection(conn, dbType);
-			Data.ExcuteSQL(conn.Replace(Databases.AccessFile, other), dbType, "insert into product (product_no) values ('shared')");
+			Data.ExcuteSQL(other, dbType, "insert into product (product_no) values ('shared')");
 			Assert.Equal(1, Data.GetRowsCount(conn, dbType, "select * from product"));
 			Data.CloseConnection(dbType);
-			Assert.Equal(0, Data.GetRowsCount(conn.Replace(Databases.AccessFile, other), dbType, "select * from product"));
+			Assert.Equal(0, Data.GetRowsCount(other, dbType, "select * from product"));
 			Data.CloseConnection(dbType);
+		}
 
+		[Theory]
+		[InlineData(0)]
+		[InlineData(1)]
+		public void BackupDatabaseWritesACopyOfTheDatabase(int dbType)
+		{
+			string conn = Databases.Fresh(dbType);
 			string backup = Databases.NewFolder("backup");
-			string copy = Data.BackupDatabase(Databases.AccessFile, dbType, backup);
-			Assert.Equal(File.ReadAllBytes(Databases.AccessFile), File.ReadAllBytes(copy));
+			string copy = Data.BackupDatabase(dbType == 0 ? Databases.AccessFile : conn, dbType, backup);
+			FileInfo file = new FileInfo(Path.Combine(backup, Path.GetFileName(copy.Replace('\\', '/'))));
+			Assert.True(file.Exists && file.Length > 0);
+			if (dbType == 0)
+			{
+				Assert.Equal(File.ReadAllBytes(Databases.AccessFile), File.ReadAllBytes(file.FullName));
+			}
 		}
 	}
 }

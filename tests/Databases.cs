@@ -34,6 +34,8 @@ namespace BackEnd.Tests
 			{
 				case 0:
 					return "Provider=Microsoft.Jet.OLEDB.4.0;Data Source=" + AccessFile;
+				case 1:
+					return Setting("SQLSERVER_CONNECTION_STRING");
 				case 2:
 					return Setting("MYSQL_CONNECTION_STRING");
 			}

@@ -23,13 +23,14 @@ namespace BackEnd.Tests
 			timer.Interval = 200;
 			timer.Tick += delegate
 			{
+				// Waits until the dialog has loaded its grid: the load itself lets this timer tick.
 				Form dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f is talrevan.frmProduct);
-				if (dialog == null)
+				DataGridView grid = dialog == null ? null : dialog.Controls.OfType<DataGridView>().Single();
+				if (grid == null || grid.DataSource == null)
 				{
 					return;
 				}
 				timer.Stop();
-				DataGridView grid = dialog.Controls.OfType<DataGridView>().Single();
 				rows = grid.Rows.Cast<DataGridViewRow>().Select(r => r.Cells["ProductNO"].Value + "/" + r.Cells["ProdunctName"].Value + "/" + r.Cells["ProductPrice"].Value).ToArray();
 				dialog.Close();
 			};
@@ -44,6 +45,7 @@ namespace BackEnd.Tests
 
 		[Theory]
 		[InlineData(0)]
+		[InlineData(1)]
 		[InlineData(2)]
 		public void ShowProductManagerListsTheProductsOrOpensEmptyAndLogs(int dbType)
 		{

@@ -11,6 +11,7 @@ namespace BackEnd.Tests
 	{
 		[Theory]
 		[InlineData(0)]
+		[InlineData(1)]
 		[InlineData(2)]
 		public void StartUpdateRunsTheScriptForTheDatabaseTypeOnce(int dbType)
 		{

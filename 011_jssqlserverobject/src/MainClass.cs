@@ -1625,10 +1625,16 @@ namespace jssqlserverobject
                     objCmd.CommandTimeout = timeout * 1000;
                 }
                 objDR = objCmd.ExecuteReader();
+                System.Collections.Generic.List<string[]> rows = new System.Collections.Generic.List<string[]>();
                 while (objDR.Read())
                 {
-                    string RecordID = GetContent(objDR[0]);
-                    string Filename = GetContent(objDR[1]);
+                    rows.Add(new string[] { GetContent(objDR[0]), GetContent(objDR[1]) });
+                }
+                objDR.Close();
+                foreach (string[] row in rows)
+                {
+                    string RecordID = row[0];
+                    string Filename = row[1];
                     objCmd.CommandText = "delete from " + TableName + " where record_id=" + RecordID;
                     if (objCmd.ExecuteNonQuery() > 0)
                     { 

@@ -1,8 +1,8 @@
 // Stand-in for OLE DB with the Access engine (Jet/ACE), which these machines lack: Mono's System.Data.OleDb
 // throws NotImplementedException. Compiled into jsaccessobject alone, its internal types take the place of
 // System.Data's there. The database is an SQLite file (through Mono.Data.Sqlite), named by the connection
-// string's Data Source. Of the Access SQL, only what SQLite lacks is turned into SQLite's: "Select Top N ..."
-// and a "COUNTER PRIMARY KEY" column. Only the members that jsaccessobject calls are here.
+// string's Data Source. Of the Access SQL, only what SQLite lacks is turned into SQLite's (../SqliteDialect.cs):
+// "Select Top N ..." and a "COUNTER PRIMARY KEY" column. Only the members that jsaccessobject calls are here.
 using System.Data.Common;
 using System.Text.RegularExpressions;
 using Mono.Data.Sqlite;
@@ -67,7 +67,6 @@ namespace System.Data.OleDb
 
 	internal class OleDbCommand : IDisposable
 	{
-		private static readonly Regex TopN = new Regex(@"^\s*select\s+top\s+(\d+)\s+(.*?)\s*;?\s*$", RegexOptions.IgnoreCase | RegexOptions.Singleline);
 		private static readonly Regex Counter = new Regex(@"\bCOUNTER\s+PRIMARY\s+KEY\b", RegexOptions.IgnoreCase);
 		internal SqliteCommand Inner;
 		private OleDbParameterCollection mParameters;
@@ -84,9 +83,7 @@ namespace System.Data.OleDb
 			get { return Inner.CommandText; }
 			set
 			{
-				string sql = Counter.Replace(value ?? "", "INTEGER PRIMARY KEY AUTOINCREMENT");
-				Match top = TopN.Match(sql);
-				Inner.CommandText = top.Success ? "select " + top.Groups[2].Value + " limit " + top.Groups[1].Value : sql;
+				Inner.CommandText = SqliteDialect.ToSqlite(value, Counter);
 			}
 		}
 
