@@ -31,5 +31,6 @@ mono stubs/sqlserver/bin/Debug/net48/sqlserver.exe "$SQLSERVER_PORT" "$run/sqlse
 pids+=($!)
 export SQLSERVER_CONNECTION_STRING="Data Source=127.0.0.1,$SQLSERVER_PORT;Initial Catalog=jstest;User ID=jstest;Password=jstest"
 
+dotnet build example/example.csproj -nologo -v q
 dotnet build tests/BackEnd.Tests.csproj -nologo -v q
 xvfb-run -a dotnet test tests/BackEnd.Tests.csproj --no-build -nologo "$@"
