@@ -6,10 +6,11 @@ using System.Collections.Generic;
 
 namespace NEROLib
 {
+	/// <summary>
+	/// The media types that GetDrives is asked for (welrerio passes a number; the stand-in ignores it).
+	/// </summary>
 	public enum NERO_MEDIA_TYPE
 	{
-		NERO_MEDIA_NONE = 0,
-		NERO_MEDIA_CD = 1
 	}
 
 	public class NeroDrive

@@ -1,8 +1,8 @@
 // Stand-in for SQL Server, which these machines lack: a small server on 127.0.0.1 that speaks enough TDS 7.4 for
-// SqlClient (pre-login without encryption, login, SQL batches, sp_executesql, results, errors) and hands the SQL
-// to SQLite, one file <database>.db a database under a data folder. Of the T-SQL, only what SQLite lacks is
-// turned into SQLite's: "Select Top N ...", sysobjects with xtype 'U', "Backup database [x] to disk='...'" (a
-// copy of that database's file) and an IDENTITY primary key.
+// SqlClient (pre-login without encryption, login, SQL batches, sp_executesql with NVARCHAR and binary parameters,
+// results, errors) and hands the SQL to SQLite, one file <database>.db a database under a data folder. Of the
+// T-SQL, only what SQLite lacks is turned into SQLite's: "Select Top N ...", sysobjects with xtype 'U',
+// "Backup database [x] to disk='...'" (a copy of that database's file) and an IDENTITY primary key.
 // Usage: mono sqlserver.exe <port> <data folder>
 using System;
 using System.Collections.Generic;
@@ -304,54 +304,23 @@ namespace sqlserver
 		}
 
 		/// <summary>
-		/// A parameter's TYPE_INFO and value: character, binary, integer, float and bit types.
+		/// A parameter's TYPE_INFO and value: the NVARCHAR and binary types that the code sends.
 		/// </summary>
 		private static object ReadValue(BinaryReader r)
 		{
 			byte type = r.ReadByte();
-			switch (type)
+			bool text = type == 0xE7 || type == 0xEF;
+			if (!text && type != 0xA5 && type != 0xAD)
 			{
-				case 0xE7:
-				case 0xEF:
-				case 0xA7:
-				case 0xAF:
-				case 0xA5:
-				case 0xAD:
-					ushort max = r.ReadUInt16();
-					bool text = type != 0xA5 && type != 0xAD;
-					if (text)
-					{
-						r.ReadBytes(5);
-					}
-					byte[] bytes = max == PlpMax ? ReadPlp(r) : ReadShortBytes(r);
-					if (bytes == null || !text)
-					{
-						return bytes;
-					}
-					return (type == 0xE7 || type == 0xEF ? Encoding.Unicode : Encoding.GetEncoding(1252)).GetString(bytes);
-				case 0x26:
-				case 0x68:
-				case 0x6D:
-					r.ReadByte();
-					byte length = r.ReadByte();
-					if (length == 0)
-					{
-						return null;
-					}
-					byte[] value = r.ReadBytes(length);
-					if (type == 0x6D)
-					{
-						return length == 4 ? BitConverter.ToSingle(value, 0) : BitConverter.ToDouble(value, 0);
-					}
-					long number = 0;
-					for (int i = length - 1; i >= 0; i--)
-					{
-						number = (number << 8) | value[i];
-					}
-					return length < 8 && (value[length - 1] & 0x80) != 0 && type == 0x26 ? number - (1L << (length * 8)) : number;
-				default:
-					throw new InvalidDataException("parameter type 0x" + type.ToString("X2") + " is not served");
+				throw new InvalidDataException("parameter type 0x" + type.ToString("X2") + " is not served");
 			}
+			ushort max = r.ReadUInt16();
+			if (text)
+			{
+				r.ReadBytes(5);
+			}
+			byte[] bytes = max == PlpMax ? ReadPlp(r) : ReadShortBytes(r);
+			return bytes != null && text ? Encoding.Unicode.GetString(bytes) : (object)bytes;
 		}
 
 		private static byte[] ReadShortBytes(BinaryReader r)
