@@ -1,7 +1,7 @@
 #!/usr/bin/env bash
 # Builds every part and runs the tests, with the servers they need started on loopback and stopped after:
-# MariaDB (a private instance in a temporary folder), the SQL Server stand-in (stubs/sqlserver) and an SMTP server (Debian's aiosmtpd, which keeps what it
-# receives in a maildir). Settings come from the environment.
+# MariaDB (a private instance in a temporary folder), the SQL Server stand-in (stubs/sqlserver) and an SMTP
+# server (Debian's aiosmtpd, which keeps what it receives in a maildir). Settings come from the environment.
 set -eu
 cd "$(dirname "$0")"
 export MONO_IOMAP=all
@@ -10,6 +10,7 @@ run=$(mktemp -d)
 pids=()
 cleanup() { for p in "${pids[@]}"; do kill "$p" 2>/dev/null || true; done; wait 2>/dev/null || true; rm -rf "$run"; }
 trap cleanup EXIT
+wait_port() { for i in $(seq 100); do (echo >"/dev/tcp/127.0.0.1/$1") 2>/dev/null && return; sleep 0.2; done; echo "nothing listens on $1" >&2; exit 1; }
 
 mariadb-install-db --no-defaults --datadir="$run/mysql" --user="$(id -un)" >"$run/mysql-install.log" 2>&1
 mariadbd --no-defaults --datadir="$run/mysql" --socket="$run/mysql.sock" --port="$MYSQL_PORT" \
@@ -29,6 +30,7 @@ pids+=($!)
 dotnet build stubs/sqlserver/sqlserver.csproj -nologo -v q
 mono stubs/sqlserver/bin/Debug/net48/sqlserver.exe "$SQLSERVER_PORT" "$run/sqlserver" >"$run/sqlserver.log" 2>&1 &
 pids+=($!)
+wait_port "$SQLSERVER_PORT"; wait_port "$SMTP_PORT"
 export SQLSERVER_CONNECTION_STRING="Data Source=127.0.0.1,$SQLSERVER_PORT;Initial Catalog=jstest;User ID=jstest;Password=jstest"
 
 dotnet build example/example.csproj -nologo -v q
