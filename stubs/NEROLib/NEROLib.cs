@@ -40,7 +40,7 @@ namespace NEROLib
 
 		internal NeroDrives(string names)
 		{
-			foreach (string name in (names ?? "").Split(new char[] { ';' }, StringSplitOptions.RemoveEmptyEntries))
+			foreach (string name in (names ?? "").Split(';'))
 			{
 				if (name.Trim() != "")
 				{

@@ -43,6 +43,7 @@ namespace sqlserver
 		private const ushort DoneMore = 0x01, DoneError = 0x02, DoneCount = 0x10, DoneAttention = 0x20;
 		private const ushort PlpMax = 0xFFFF;
 		private static readonly byte[] Collation = { 0x09, 0x04, 0xD0, 0x00, 0x34 };
+		private static readonly byte[] ServerVersion = { 15, 0, 0x07, 0xD0 };
 		private static readonly Regex Identity = new Regex(@"\b(BIGINT|INT)\s+IDENTITY\s*\(\s*1\s*,\s*1\s*\)\s+PRIMARY\s+KEY\b", RegexOptions.IgnoreCase);
 		private static readonly Regex SysObjects = new Regex(@"\bsysobjects\b", RegexOptions.IgnoreCase);
 		private static readonly Regex Backup = new Regex(@"^\s*backup\s+database\s+\[?([^\]\s]+)\]?\s+to\s+disk\s*=\s*'([^']*)'", RegexOptions.IgnoreCase);
@@ -175,7 +176,7 @@ namespace sqlserver
 		private void PreLogin()
 		{
 			// VERSION, ENCRYPTION (not supported: the login comes in clear), INSTOPT, THREADID, MARS
-			byte[][] options = { new byte[] { 15, 0, 0x07, 0xD0, 0, 0 }, new byte[] { 2 }, new byte[] { 0 }, new byte[0], new byte[] { 0 } };
+			byte[][] options = { new byte[] { ServerVersion[0], ServerVersion[1], ServerVersion[2], ServerVersion[3], 0, 0 }, new byte[] { 2 }, new byte[] { 0 }, new byte[0], new byte[] { 0 } };
 			MemoryStream head = new MemoryStream();
 			MemoryStream data = new MemoryStream();
 			int offset = options.Length * 5 + 1;
@@ -204,7 +205,10 @@ namespace sqlserver
 
 			BinaryWriter w = new BinaryWriter(new MemoryStream());
 			EnvChange(w, 1, Varchar(database), Varchar("master"));
-			EnvChange(w, 7, new byte[] { 5, 0x09, 0x04, 0xD0, 0x00, 0x34 }, new byte[] { 0 });
+			byte[] collation = new byte[Collation.Length + 1];
+			collation[0] = (byte)Collation.Length;
+			Collation.CopyTo(collation, 1);
+			EnvChange(w, 7, collation, new byte[] { 0 });
 			EnvChange(w, 4, Varchar(packetSize.ToString()), Varchar(mPacketSize.ToString()));
 			byte[] name = Varchar("sqlserver stand-in");
 			w.Write((byte)0xAD);
@@ -212,7 +216,7 @@ namespace sqlserver
 			w.Write((byte)1);
 			w.Write(new byte[] { 0x74, 0x00, 0x00, 0x04 });
 			w.Write(name);
-			w.Write(new byte[] { 15, 0, 0x07, 0xD0 });
+			w.Write(ServerVersion);
 			Done(w, DoneToken, 0, 0);
 			Send(w);
 			mPacketSize = packetSize;
