@@ -175,7 +175,8 @@ namespace BackEnd.Tests
 			Data.CheckAndExcuteUpdateScript(conn, dbType, dir);
 			Data.CheckAndExcuteUpdateScript(conn, dbType, dir);
 
-			Assert.Equal(2, Data.GetRowsCount(conn, dbType, "select * from product"));
+			// m_ is MySQL's script: the other types skip it; the unprefixed one runs on every type.
+			Assert.Equal(dbType == 2 ? 2 : 1, Data.GetRowsCount(conn, dbType, "select * from product"));
 			Assert.Equal(new[] { "readme.txt" }, Directory.GetFiles(dir).Select(Path.GetFileName).ToArray());
 		}
 
@@ -190,6 +191,10 @@ namespace BackEnd.Tests
 			Assert.Equal(1, Data.GetRowsCount(conn, dbType, "select * from product"));
 			Data.CloseConnection(dbType);
 			Assert.Equal(0, Data.GetRowsCount(other, dbType, "select * from product"));
+			Data.CloseConnection(dbType);
+			// An open that fails leaves no connection behind: the next call opens its own.
+			Data.OpenConnection(conn.Replace(Databases.AccessFile, "/nonexistent/x.mdb"), dbType);
+			Assert.Equal(1, Data.ExcuteSQL(conn, dbType, "insert into product (product_no) values ('again')"));
 			Data.CloseConnection(dbType);
 		}
 
@@ -206,7 +211,32 @@ namespace BackEnd.Tests
 			if (dbType == 0)
 			{
 				Assert.Equal(File.ReadAllBytes(Databases.AccessFile), File.ReadAllBytes(file.FullName));
+				// A second backup into the same folder replaces the first.
+				Data.ExcuteSQL(conn, dbType, "insert into product (product_no) values ('later')");
+				Assert.Equal(copy, Data.BackupDatabase(Databases.AccessFile, dbType, backup));
+				Assert.Equal(File.ReadAllBytes(Databases.AccessFile), File.ReadAllBytes(file.FullName));
 			}
+		}
+
+		[Theory]
+		[InlineData(1)]
+		[InlineData(2)]
+		public void ATimeoutInSecondsCutsOffALongQuery(int dbType)
+		{
+			string conn = Databases.Fresh(dbType);
+			string[] slow = { null, "with recursive c(x) as (select 1 union all select x+1 from c where x<10000000) select count(*) as n from c", "select sleep(3) as n" };
+			Assert.Equal("", Data.GetFieldValue(conn, dbType, slow[dbType], "n", 1));
+			Assert.Equal(0, Data.GetRowsCount(conn, dbType, slow[dbType], 1));
+		}
+
+		[Fact]
+		public void AFailedCountOrDeleteGivesItsConnectionBack()
+		{
+			string conn = Databases.Fresh(1) + ";Max Pool Size=1;Connect Timeout=2";
+			Data.DeleteRecordTableData(conn, 1, "record", "where nosuchfield=1", 30);
+			Assert.Equal(0, Data.GetTableRows(conn, 1, "nosuchtable", "record_id"));
+			AddRecord(conn, 1, "P1", 1, "p.wav");
+			Assert.Equal(1, Data.GetTableRows(conn, 1, "record", "record_id"));
 		}
 	}
 }

@@ -59,6 +59,7 @@ namespace jsaccessobject
 			}
 			catch(Exception ex)
 			{
+				_Conn = null;
 				Console.WriteLine(ex.Message);
 			}
 		}
@@ -90,7 +91,7 @@ namespace jsaccessobject
 			int block = 0;
 			try
 			{
-				if ( _Conn == null )
+				if ( _Conn == null || _Conn.State != ConnectionState.Open )
 				{
 					_Conn = new OleDbConnection( ConnectionString );
 					_Conn.Open();
@@ -120,7 +121,7 @@ namespace jsaccessobject
 			int block = 0;
 			try
 			{
-				if ( _Conn == null )
+				if ( _Conn == null || _Conn.State != ConnectionState.Open )
 				{
 					_Conn = new OleDbConnection( ConnectionString );
 					_Conn.Open();
@@ -131,7 +132,7 @@ namespace jsaccessobject
 					return 1;
 
 				cmd = _Conn.CreateCommand();
-				cmd.CommandTimeout = timeout * 1000;
+				cmd.CommandTimeout = timeout;
 				block = 2;
 				cmd.CommandText = strSQL;
 				block = 3;
@@ -151,7 +152,7 @@ namespace jsaccessobject
 			int block = 0;
 			try
 			{
-				if ( _Conn == null )
+				if ( _Conn == null || _Conn.State != ConnectionState.Open )
 				{
 					_Conn = new OleDbConnection( ConnectionString );
 					_Conn.Open();
@@ -181,7 +182,7 @@ namespace jsaccessobject
 			int block = 0;
 			try
 			{
-				if ( _Conn == null )
+				if ( _Conn == null || _Conn.State != ConnectionState.Open )
 				{
 					_Conn = new OleDbConnection( ConnectionString );
 					_Conn.Open();
@@ -192,7 +193,7 @@ namespace jsaccessobject
 					return 1;
 
 				cmd = _Conn.CreateCommand();
-				cmd.CommandTimeout = timeout * 1000;
+				cmd.CommandTimeout = timeout;
 				block = 2;
 				cmd.CommandText = strSQL;
 				block = 3;
@@ -214,7 +215,7 @@ namespace jsaccessobject
 			int block = 0;
 			try
 			{
-				if(_Conn==null)
+				if(_Conn==null || _Conn.State!=ConnectionState.Open)
 				{
 					_Conn = new OleDbConnection( ConnectionString );
 					_Conn.Open();
@@ -273,7 +274,7 @@ namespace jsaccessobject
 			int block = 0;
 			try
 			{
-				if(_Conn==null)
+				if(_Conn==null || _Conn.State!=ConnectionState.Open)
 				{
 					_Conn = new OleDbConnection( ConnectionString );
 					_Conn.Open();
@@ -282,7 +283,7 @@ namespace jsaccessobject
 				block = 1;
 				cmd = _Conn.CreateCommand();
 				cmd.CommandText = strSQL;
-				cmd.CommandTimeout = timeout * 1000;
+				cmd.CommandTimeout = timeout;
 				block = 2;
 				if (cmd.ExecuteNonQuery()>0)
 				{
@@ -294,7 +295,7 @@ namespace jsaccessobject
 					block = 3;
 					strSql = strSql + " Order By "+IDName+" Desc";
 					cmd = _Conn.CreateCommand();
-					cmd.CommandTimeout = timeout * 1000;
+					cmd.CommandTimeout = timeout;
 					block = 4;
 					cmd.CommandText = strSql;
 					rs = cmd.ExecuteReader();
@@ -333,7 +334,7 @@ namespace jsaccessobject
 			int block = 0;
 			try
 			{
-				if ( _Conn == null )
+				if ( _Conn == null || _Conn.State != ConnectionState.Open )
 				{
 					_Conn = new OleDbConnection( ConnectionString );
 					_Conn.Open();
@@ -362,14 +363,14 @@ namespace jsaccessobject
 			int block = 0;
 			try
 			{
-				if ( _Conn == null )
+				if ( _Conn == null || _Conn.State != ConnectionState.Open )
 				{
 					_Conn = new OleDbConnection( ConnectionString );
 					_Conn.Open();
 				}
 
 				cmd = _Conn.CreateCommand();
-				cmd.CommandTimeout = timeout * 1000;
+				cmd.CommandTimeout = timeout;
 				cmd.CommandText = strSQL;
 
 				block = 1;
@@ -412,7 +413,7 @@ namespace jsaccessobject
 
 			try
 			{
-				if ( _Conn == null )
+				if ( _Conn == null || _Conn.State != ConnectionState.Open )
 				{
 					_Conn = new OleDbConnection( ConnectionString );
 					_Conn.Open();
@@ -439,7 +440,7 @@ namespace jsaccessobject
 
 			try
 			{
-				if ( _Conn == null )
+				if ( _Conn == null || _Conn.State != ConnectionState.Open )
 				{
 					_Conn = new OleDbConnection( ConnectionString );
 					_Conn.Open();
@@ -476,7 +477,7 @@ namespace jsaccessobject
 
 			try
 			{
-				if ( _Conn == null )
+				if ( _Conn == null || _Conn.State != ConnectionState.Open )
 				{
 					_Conn = new OleDbConnection( ConnectionString );
 					_Conn.Open();
@@ -484,7 +485,7 @@ namespace jsaccessobject
 
 				cmd = _Conn.CreateCommand();
 				cmd.CommandText = strSQL;
-				cmd.CommandTimeout = timeout * 1000;
+				cmd.CommandTimeout = timeout;
 
 				adpt = new OleDbDataAdapter( cmd );
 				ds = new DataSet();
@@ -520,7 +521,7 @@ namespace jsaccessobject
 				if(strSQL.Trim() == "")
 					return null;
 
-				if ( _Conn == null )
+				if ( _Conn == null || _Conn.State != ConnectionState.Open )
 				{
 					_Conn = new OleDbConnection( ConnectionString );
 					_Conn.Open();
@@ -552,14 +553,14 @@ namespace jsaccessobject
 				if(strSQL.Trim() == "")
 					return null;
 
-				if ( _Conn == null )
+				if ( _Conn == null || _Conn.State != ConnectionState.Open )
 				{
 					_Conn = new OleDbConnection( ConnectionString );
 					_Conn.Open();
 				}
 
 				cmd = _Conn.CreateCommand();
-				cmd.CommandTimeout = timeout * 1000;
+				cmd.CommandTimeout = timeout;
 				cmd.CommandText = strSQL;
 
 				adpt = new OleDbDataAdapter(cmd);
@@ -587,7 +588,7 @@ namespace jsaccessobject
 			string returnValue="";
 			try
 			{
-				if ( _Conn == null )
+				if ( _Conn == null || _Conn.State != ConnectionState.Open )
 				{
 					_Conn = new OleDbConnection( ConnectionString );
 					_Conn.Open();
@@ -625,7 +626,7 @@ namespace jsaccessobject
 			string returnValue="";
 			try
 			{
-				if ( _Conn == null )
+				if ( _Conn == null || _Conn.State != ConnectionState.Open )
 				{
 					_Conn = new OleDbConnection( ConnectionString );
 					_Conn.Open();
@@ -633,7 +634,7 @@ namespace jsaccessobject
 				
 				cmd = _Conn.CreateCommand();
 				cmd.CommandText = strSQL;
-				cmd.CommandTimeout = timeout * 1000;
+				cmd.CommandTimeout = timeout;
 				
 				rs = cmd.ExecuteReader();
 				if (rs.HasRows)
@@ -711,7 +712,7 @@ namespace jsaccessobject
 				if(ConnectionString.Trim() == "")
 					return null;
 
-				if ( _Conn == null )
+				if ( _Conn == null || _Conn.State != ConnectionState.Open )
 				{
 					_Conn = new OleDbConnection( ConnectionString );
 					_Conn.Open();
@@ -839,14 +840,14 @@ namespace jsaccessobject
 				if(ConnectionString.Trim() == "")
 					return null;
 
-				if ( _Conn == null )
+				if ( _Conn == null || _Conn.State != ConnectionState.Open )
 				{
 					_Conn = new OleDbConnection( ConnectionString );
 					_Conn.Open();
 				}
 				
 				cmd = new OleDbCommand(strSQL,_Conn);
-				cmd.CommandTimeout = timeout * 1000;
+				cmd.CommandTimeout = timeout;
 				
 				oleDataReader = cmd.ExecuteReader();
 
@@ -1003,7 +1004,7 @@ namespace jsaccessobject
 				if(TableName.Trim() == "")
 					return 0;
 
-				if ( _Conn == null )
+				if ( _Conn == null || _Conn.State != ConnectionState.Open )
 				{
 					_Conn = new OleDbConnection( ConnectionString );
 					_Conn.Open();
@@ -1043,14 +1044,14 @@ namespace jsaccessobject
 				if(TableName.Trim() == "")
 					return 0;
 
-				if ( _Conn == null )
+				if ( _Conn == null || _Conn.State != ConnectionState.Open )
 				{
 					_Conn = new OleDbConnection( ConnectionString );
 					_Conn.Open();
 				}
 				
 				cmd = _Conn.CreateCommand();
-				cmd.CommandTimeout = timeout * 1000;
+				cmd.CommandTimeout = timeout;
 				cmd.CommandText = strSQL;
 				rs = cmd.ExecuteReader();
 				if(rs.Read())
@@ -1081,7 +1082,7 @@ namespace jsaccessobject
 
 			try
 			{
-				if ( _Conn == null )
+				if ( _Conn == null || _Conn.State != ConnectionState.Open )
 				{
 					_Conn = new OleDbConnection( ConnectionString );
 					_Conn.Open();
@@ -1091,7 +1092,7 @@ namespace jsaccessobject
 				cmd.CommandText = "select count(" + fieldName + ") as tcount " + " from " + TableName + " " + whereFilter;
 				if (timeout>0)
 				{
-					cmd.CommandTimeout = timeout * 1000;
+					cmd.CommandTimeout = timeout;
 				}
 				rs = cmd.ExecuteReader();
 				if(rs.Read())
@@ -1137,10 +1138,11 @@ namespace jsaccessobject
 				{
 					FileInfo fi = new FileInfo(ConnectionString);
 					returnValue = BackupPath + @"\" + fi.Name.Trim();
-					File.Copy(ConnectionString,returnValue);
+					File.Copy(ConnectionString,returnValue,true);
 				}
 				catch (Exception ex)
 				{
+					returnValue = "";
 					brarilia.MainClass.RecordErrlog(ex.Message.Trim(),"jsaccessobject","BackupDatabase",ConnectionString);
 				}
 			}
@@ -1151,7 +1153,7 @@ namespace jsaccessobject
 		{
 			try
 			{
-				if ( _Conn == null )
+				if ( _Conn == null || _Conn.State != ConnectionState.Open )
 				{
 					_Conn = new OleDbConnection( ConnectionString );
 					_Conn.Open();
@@ -1193,7 +1195,7 @@ namespace jsaccessobject
 			byte[] returnValue = null;
 			try
 			{
-				if ( _Conn == null )
+				if ( _Conn == null || _Conn.State != ConnectionState.Open )
 				{
 					_Conn = new OleDbConnection( _ConnectionString );
 					_Conn.Open();
@@ -1232,7 +1234,7 @@ namespace jsaccessobject
 
 			try
 			{
-				if ( _Conn == null )
+				if ( _Conn == null || _Conn.State != ConnectionState.Open )
 				{
 					_Conn = new OleDbConnection( ConnectionString );
 					_Conn.Open();
@@ -1271,7 +1273,7 @@ namespace jsaccessobject
 
 			try
 			{
-				if ( _Conn == null )
+				if ( _Conn == null || _Conn.State != ConnectionState.Open )
 				{
 					_Conn = new OleDbConnection( ConnectionString );
 					_Conn.Open();
@@ -1279,7 +1281,7 @@ namespace jsaccessobject
 				
 				cmd = _Conn.CreateCommand();
 				cmd.CommandText = "select count(record_id) as tcount from record " + whereFilter;
-				cmd.CommandTimeout = timeout * 1000;
+				cmd.CommandTimeout = timeout;
 				rs = cmd.ExecuteReader();
 				if(rs.Read())
 				{
@@ -1311,7 +1313,7 @@ namespace jsaccessobject
 
 			try
 			{
-				if ( _Conn == null )
+				if ( _Conn == null || _Conn.State != ConnectionState.Open )
 				{
 					_Conn = new OleDbConnection( ConnectionString );
 					_Conn.Open();
@@ -1321,7 +1323,7 @@ namespace jsaccessobject
 				cmd.CommandText = "select count(" + MainField + ") as tcount from " + Tablename + " " + whereFilter;
 				if (timeout>0)
 				{
-					cmd.CommandTimeout = timeout * 1000;
+					cmd.CommandTimeout = timeout;
 				}
 				rs = cmd.ExecuteReader();
 				if(rs.Read())
@@ -1352,7 +1354,7 @@ namespace jsaccessobject
 
 			try
 			{
-				if ( _Conn == null )
+				if ( _Conn == null || _Conn.State != ConnectionState.Open )
 				{
 					_Conn = new OleDbConnection( ConnectionString );
 					_Conn.Open();
@@ -1362,7 +1364,7 @@ namespace jsaccessobject
 				cmd.CommandText = "select record_id,record_recordfilename from " + TableName + " " + whereFilter;
 				if (timeout>0)
 				{
-					cmd.CommandTimeout = timeout * 1000;
+					cmd.CommandTimeout = timeout;
 				}
 				rs = cmd.ExecuteReader();
 				System.Collections.Generic.List<string[]> rows = new System.Collections.Generic.List<string[]>();
@@ -1406,7 +1408,7 @@ namespace jsaccessobject
 			DataTable t = null;
 			try
 			{
-				if ( _Conn == null )
+				if ( _Conn == null || _Conn.State != ConnectionState.Open )
 				{
 					_Conn = new OleDbConnection( ConnectionString );
 					_Conn.Open();
@@ -1433,6 +1435,8 @@ namespace jsaccessobject
 		public string DownloadVoiceFromDatabase(string FilePath, string ConnectionString, string sql)
 		{
 			string returnValue = "";
+			OleDbDataReader dr = null;
+			FileStream fw = null;
 			try
 			{
 				//如果文件已经存在就删除
@@ -1445,7 +1449,7 @@ namespace jsaccessobject
 					catch{}
 				}
 				
-				if ( _Conn == null )
+				if ( _Conn == null || _Conn.State != ConnectionState.Open )
 				{
 					_Conn = new OleDbConnection( ConnectionString );
 					_Conn.Open();
@@ -1454,7 +1458,7 @@ namespace jsaccessobject
 				OleDbCommand cmd = _Conn.CreateCommand();
 				cmd.CommandText = sql;
 				cmd.CommandType = CommandType.Text;
-				OleDbDataReader dr = cmd.ExecuteReader();
+				dr = cmd.ExecuteReader();
 	
 				dr.Read();
 	
@@ -1473,7 +1477,7 @@ namespace jsaccessobject
 
 				dr.Close();
 	
-				FileStream fw = new FileStream(FilePath,FileMode.Create);
+				fw = new FileStream(FilePath,FileMode.Create);
 	
 				fw.Write(streamByte, 0, streamByte.Length);
 				fw.Close();
@@ -1482,6 +1486,13 @@ namespace jsaccessobject
 			catch (Exception ex)
 			{
 				brarilia.MainClass.RecordErrlog(ex.Message.Trim(),"jsaccessobject","DownloadVoiceFromDatabase",FilePath+";"+sql);
+			}
+			finally
+			{
+				if(dr!=null)
+					dr.Close();
+				if(fw!=null)
+					fw.Close();
 			}
 			return returnValue;
 		}

@@ -153,6 +153,7 @@ namespace valbeVia
 				r.Inflate(-4, -2);
 				e.Graphics.FillRectangle(b, r);
 				e.Graphics.DrawRectangle(Pens.Black, r);
+				b.Dispose();
 			}
 			catch(Exception pe)
 			{
@@ -185,24 +186,26 @@ namespace valbeVia
 						// tracking as well.
 						if(this.FlatStyle!=FlatStyle.Standard)return;
 						p=Graphics.FromHwnd(this.Handle);
+						Pen pen=new Pen(Color.FromArgb(172,179,219),2);
 						if(this.Enabled)
 						{
 							if(bIn)
 							{
 								p.DrawImage(valbeVia.Properties.Resources.cmbmousein,new Rectangle(this.Width-18,1,17,18));
-								p.DrawRectangle(new Pen(Color.FromArgb(172,179,219),2),new Rectangle(0,0,this.Width,this.Height));
+								p.DrawRectangle(pen,new Rectangle(0,0,this.Width,this.Height));
 							}
 							else
 							{
 								p.DrawImage(valbeVia.Properties.Resources.cmbnormal,new Rectangle(this.Width-18,1,17,18));
-								p.DrawRectangle(new Pen(Color.FromArgb(172,179,219),2),new Rectangle(0,0,this.Width,this.Height));
+								p.DrawRectangle(pen,new Rectangle(0,0,this.Width,this.Height));
 							}
 						}
 						else
 						{
 							p.DrawImage(valbeVia.Properties.Resources.cmbdisenabled,new Rectangle(this.Width-18,1,17,18)); 
-							p.DrawRectangle(new Pen(Color.FromArgb(172,179,219),2),new Rectangle(0,0,this.Width,this.Height));
+							p.DrawRectangle(pen,new Rectangle(0,0,this.Width,this.Height));
 						}
+						pen.Dispose();
 						p.Dispose();
 						break;
 					case 0x2A3://离开
@@ -211,6 +214,7 @@ namespace valbeVia
 						if(bCur!=bIn)
 						{
 							bIn=bCur;
+							this.Invalidate();
 						}
 						break;
 					case 0x200:    // 鼠标移动
@@ -219,6 +223,7 @@ namespace valbeVia
 						if(bCur!=bIn)
 						{
 							bIn=bCur;
+							this.Invalidate();
 						}
 						break;
 				}

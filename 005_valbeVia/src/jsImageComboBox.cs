@@ -92,6 +92,7 @@ namespace valbeVia
 			jsImageComboBoxItem item;
 			Size imageSize = imageList != null ? imageList.ImageSize : Size.Empty;
 			Rectangle bounds = ea.Bounds;
+			SolidBrush foreBrush = new SolidBrush(ea.ForeColor);
 			try
 			{
 				// Items[-1] throws here, so an index of -1 also lands in the catch, which then
@@ -102,11 +103,11 @@ namespace valbeVia
 					imageList.Draw(ea.Graphics,bounds.Left,bounds.Top,item.ImageIndex);
 					// Text starts after the image width so it does not overlap the icon; without
 					// an image it starts at the left edge.
-					ea.Graphics.DrawString(item.Text,ea.Font,new SolidBrush(ea.ForeColor),bounds.Left+imageSize.Width,bounds.Top);
+					ea.Graphics.DrawString(item.Text,ea.Font,foreBrush,bounds.Left+imageSize.Width,bounds.Top);
 				}
 				else
 				{
-					ea.Graphics.DrawString(item.Text,ea.Font,new SolidBrush(ea.ForeColor),bounds.Left,bounds.Top);
+					ea.Graphics.DrawString(item.Text,ea.Font,foreBrush,bounds.Left,bounds.Top);
 				}
 			}
 			catch
@@ -116,14 +117,15 @@ namespace valbeVia
 				//实行可视化修改combobox中的条目.
 				if(ea.Index!=-1)
 				{
-					ea.Graphics.DrawString(this.Items[ea.Index].ToString(),ea.Font,new SolidBrush(ea.ForeColor),bounds.Left,bounds.Top);
+					ea.Graphics.DrawString(this.Items[ea.Index].ToString(),ea.Font,foreBrush,bounds.Left,bounds.Top);
 				}
 				else
 				{
-					ea.Graphics.DrawString(this.Text,ea.Font,new SolidBrush(ea.ForeColor),bounds.Left,bounds.Top);
+					ea.Graphics.DrawString(this.Text,ea.Font,foreBrush,bounds.Left,bounds.Top);
 				}
 			}
 
+			foreBrush.Dispose();
 			base.OnDrawItem (ea);
 		}
 
@@ -140,10 +142,11 @@ namespace valbeVia
 				{
 					case 0xf:       // 绘制控件
 						p=Graphics.FromHwnd(this.Handle);
+						Pen pen=new Pen(Color.FromArgb(172,179,219),2);
 						if(this.Enabled)
 						{
-							// bIn only chooses which image is drawn; changing it in the cases
-							// below does not itself cause a repaint.
+							// bIn chooses which image is drawn; the cases below repaint when it
+							// changes.
 							if(bIn)
 							{
 								// The button image sits 18 pixels in from the right edge, e.g. x
@@ -151,19 +154,20 @@ namespace valbeVia
 								p.DrawImage(valbeVia.Properties.Resources.cmbmousein,new Rectangle(this.Width-18,1,17,19));
 								// The 2-pixel pen is centred on the outer edges, so only its inner
 								// half falls on the control.
-								p.DrawRectangle(new Pen(Color.FromArgb(172,179,219),2),new Rectangle(0,0,this.Width,this.Height));
+								p.DrawRectangle(pen,new Rectangle(0,0,this.Width,this.Height));
 							}
 							else
 							{
 								p.DrawImage(valbeVia.Properties.Resources.cmbnormal,new Rectangle(this.Width-18,1,17,19));
-								p.DrawRectangle(new Pen(Color.FromArgb(172,179,219),2),new Rectangle(0,0,this.Width,this.Height));
+								p.DrawRectangle(pen,new Rectangle(0,0,this.Width,this.Height));
 							}
 						}
 						else
 						{
 							p.DrawImage(valbeVia.Properties.Resources.cmbdisenabled,new Rectangle(this.Width-18,1,17,19)); 
-							p.DrawRectangle(new Pen(Color.FromArgb(172,179,219),2),new Rectangle(0,0,this.Width,this.Height));
+							p.DrawRectangle(pen,new Rectangle(0,0,this.Width,this.Height));
 						}
+						pen.Dispose();
 						p.Dispose();
 						break;
 					case 0x2A3://离开
@@ -171,6 +175,7 @@ namespace valbeVia
 						if(bCur!=bIn)
 						{
 							bIn=bCur;
+							this.Invalidate();
 						}
 						break;
 					case 0x200:    // 鼠标移动
@@ -178,6 +183,7 @@ namespace valbeVia
 						if(bCur!=bIn)
 						{
 							bIn=bCur;
+							this.Invalidate();
 						}
 						break;
 				}

@@ -947,6 +947,7 @@ namespace jsdataoperate
                         // encoding may reach the database with changed characters.
                         StreamReader sr = File.OpenText(Files[i].FullName);
                         sContent = sr.ReadToEnd();
+                        sr.Dispose();
                         // Files that are empty or only whitespace are not run, but the finally
                         // block still deletes them.
                         if (sContent.Trim() != "")
@@ -968,15 +969,15 @@ namespace jsdataoperate
                             {
                                 ExcuteSQL(sConnectionString, intDBType, sContent);
                             }
-                            else
+                            else if (Files[i].Name.Substring(0, 2).ToLower() != "a_" && Files[i].Name.Substring(0, 2).ToLower() != "s_" && Files[i].Name.Substring(0, 2).ToLower() != "m_")
                             {
                                 ExcuteSQL(sConnectionString, intDBType, sContent);
                             }
                         }
-                        sr.Dispose();
                     }
-                    catch
+                    catch (Exception ex)
                     {
+                        brarilia.MainClass.RecordErrlog(ex.Message, "DataHandle", "CheckAndExcuteUpdateScript", Files[i].FullName);
                     }
                     finally
                     {
@@ -999,8 +1000,8 @@ namespace jsdataoperate
             }
             catch(Exception ex) 
             {
-                // Only errors outside the per-file blocks reach the log. Errors while reading or
-                // running a single script are dropped without a record.
+                // Errors outside the per-file blocks. Those while reading a single script are
+                // logged in its own block, and a failed statement by the back end.
                 brarilia.MainClass.RecordErrlog(ex.Message.Trim(),"DataHandle","CheckAndExcuteUpdateScript",sDirectory);
             }
         }

@@ -104,6 +104,9 @@ namespace dranono {
 				if (mailMessage != null) {
 					mailMessage.Dispose();
 				}
+				if (smtpClient != null) {
+					smtpClient.Dispose();
+				}
 			}
 			return result;
 

@@ -107,6 +107,7 @@ namespace jsmysqlobject
                     return 1;
                 }
                 MySqlCommand cmd = sqlcon.CreateCommand();
+                cmd.CommandTimeout = timeout;
                 step = 2;
                 cmd.CommandText = strSQL;
                 step = 3;
@@ -181,6 +182,7 @@ namespace jsmysqlobject
                     return 1;
                 }
                 MySqlCommand cmd = sqlcon.CreateCommand();
+                cmd.CommandTimeout = timeout;
                 step = 2;
                 cmd.CommandText = strSQL;
                 step = 3;
@@ -224,10 +226,10 @@ namespace jsmysqlobject
                 step = 2;
                 if (cmd.ExecuteNonQuery() > 0)
                 {
-                    strOrder = "Select " + IDName + " From " + TableName + "";
+                    strOrder = "Select " + IDName + " From " + TableName + " Where " + IDName + "=LAST_INSERT_ID()";
                     if (Filter.Trim() != "")
                     {
-                        strOrder += " Where " + Filter;
+                        strOrder += " And (" + Filter + ")";
                     }
                     step = 3;
                     strOrder += " Order By " + IDName + " Desc limit 0,1";
@@ -277,18 +279,20 @@ namespace jsmysqlobject
                 sqlcon.Open();
                 step = 1;
                 MySqlCommand cmd = sqlcon.CreateCommand();
+                cmd.CommandTimeout = timeout;
                 cmd.CommandText = strSQL;
                 step = 2;
                 if (cmd.ExecuteNonQuery() > 0)
                 {
-                    strOrder = "Select " + IDName + " From " + TableName + "";
+                    strOrder = "Select " + IDName + " From " + TableName + " Where " + IDName + "=LAST_INSERT_ID()";
                     if (Filter.Trim() != "")
                     {
-                        strOrder += " Where " + Filter;
+                        strOrder += " And (" + Filter + ")";
                     }
                     step = 3;
                     strOrder += " Order By " + IDName + " Desc limit 0,1";
                     cmd = sqlcon.CreateCommand();
+                    cmd.CommandTimeout = timeout;
                     step = 4;
                     cmd.CommandText = strOrder;
                     MySqlDataReader sqldr = cmd.ExecuteReader();
@@ -366,6 +370,7 @@ namespace jsmysqlobject
                 conn.Open();
                 step = 1;
                 MySqlDataAdapter da = new MySqlDataAdapter(strSQL, conn);
+                da.SelectCommand.CommandTimeout = timeout;
                 step = 2;
                 ds = new DataSet();
                 da.Fill(ds, dsName);
@@ -482,6 +487,7 @@ namespace jsmysqlobject
                 conn = new MySqlConnection(ConnectionString);
                 conn.Open();
                 MySqlDataAdapter da = new MySqlDataAdapter(strSQL, conn);
+                da.SelectCommand.CommandTimeout = timeout;
                 ds = new DataSet();
                 ds.Tables.Clear();
                 da.Fill(ds, dtName);
@@ -564,6 +570,7 @@ namespace jsmysqlobject
                 conn = new MySqlConnection(ConnectionString);
                 conn.Open();
                 MySqlDataAdapter da = new MySqlDataAdapter(strSQL, conn);
+                da.SelectCommand.CommandTimeout = timeout;
                 ds = new DataSet();
                 da.Fill(ds);
                 if (ds.Tables[0].Rows.Count > 0)
@@ -640,6 +647,7 @@ namespace jsmysqlobject
                 sqlcon = new MySqlConnection(ConnectionString);
                 sqlcon.Open();
                 MySqlCommand cmd = sqlcon.CreateCommand();
+                cmd.CommandTimeout = timeout;
                 cmd.CommandText = strSQL;
                 MySqlDataReader sqldr = cmd.ExecuteReader();
                 if (sqldr.HasRows)
@@ -844,6 +852,7 @@ namespace jsmysqlobject
                 sqlcon = new MySqlConnection(ConnectionString);
                 sqlcon.Open();
                 MySqlCommand cmd = new MySqlCommand(strSQL, sqlcon);
+                cmd.CommandTimeout = timeout;
                 MySqlDataReader sqldr = cmd.ExecuteReader();
                 curTable = new DataTable();
                 curTable.Columns.Add(new DataColumn("id", typeof(long)));
@@ -1046,6 +1055,7 @@ namespace jsmysqlobject
                 sqlcon = new MySqlConnection(ConnectionString);
                 sqlcon.Open();
                 MySqlCommand cmd = sqlcon.CreateCommand();
+                cmd.CommandTimeout = timeout;
                 cmd.CommandText = sSQL;
                 MySqlDataReader sqldr = cmd.ExecuteReader();
                 if (sqldr.Read())
@@ -1083,6 +1093,7 @@ namespace jsmysqlobject
                 sqlcon = new MySqlConnection(ConnectionString);
                 sqlcon.Open();
                 MySqlCommand cmd = sqlcon.CreateCommand();
+                cmd.CommandTimeout = timeout;
                 cmd.CommandText = "select count(" + fieldName + ") as tcount  from " + TableName + " " + whereFilter;
                 MySqlDataReader sqldr = cmd.ExecuteReader();
                 if (sqldr.Read())
@@ -1286,6 +1297,7 @@ namespace jsmysqlobject
                 sqlcon = new MySqlConnection(ConnectionString);
                 sqlcon.Open();
                 MySqlCommand cmd = sqlcon.CreateCommand();
+                cmd.CommandTimeout = timeout;
                 cmd.CommandText = "select count(record_id) as tcount from record " + whereFilter;
                 MySqlDataReader sqldr = cmd.ExecuteReader();
                 if (sqldr.Read())
@@ -1324,6 +1336,7 @@ namespace jsmysqlobject
                 sqlcon = new MySqlConnection(ConnectionString);
                 sqlcon.Open();
                 MySqlCommand cmd = sqlcon.CreateCommand();
+                cmd.CommandTimeout = timeout;
                 cmd.CommandText = "select count(" + MainField + ") as tcount from " + Tablename + " " + whereFilter;
                 MySqlDataReader sqldr = cmd.ExecuteReader();
                 if (sqldr.Read())
@@ -1362,6 +1375,7 @@ namespace jsmysqlobject
                 sqlcon = new MySqlConnection(ConnectionString);
                 sqlcon.Open();
                 MySqlCommand cmd = sqlcon.CreateCommand();
+                cmd.CommandTimeout = timeout;
                 cmd.CommandText = "select record_id,record_recordfilename from " + TableName + " " + whereFilter;
                 MySqlDataReader sqldr = cmd.ExecuteReader();
                 List<string[]> rows = new List<string[]>();
@@ -1424,6 +1438,7 @@ namespace jsmysqlobject
                 conn = new MySqlConnection(ConnectionString);
                 conn.Open();
                 MySqlDataAdapter da = new MySqlDataAdapter("show tables", conn);
+                da.SelectCommand.CommandTimeout = timeout;
                 ds = new DataSet();
                 da.Fill(ds);
                 curTable = ds.Tables[0];

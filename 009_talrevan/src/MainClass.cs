@@ -12,6 +12,7 @@ namespace talrevan
                 PublicClass.GetInstance().CurrentQueryRecordPara = qrp;
                 frmProduct fForm = new frmProduct();
                 fForm.ShowDialog();
+                fForm.Dispose();
             }
             catch (Exception err)
             {

@@ -131,7 +131,7 @@ namespace jssqlserverobject
                 objConn = new System.Data.SqlClient.SqlConnection(ConnectionString);
                 objConn.Open();
                 objCmd = objConn.CreateCommand();
-                objCmd.CommandTimeout = timeout * 1000;
+                objCmd.CommandTimeout = timeout;
                 objCmd.CommandText = strSQL;
                 k = objCmd.ExecuteNonQuery();
                 objConn.Close();
@@ -215,7 +215,7 @@ namespace jssqlserverobject
                 objConn = new System.Data.SqlClient.SqlConnection(ConnectionString);
                 objConn.Open();
                 objCmd = objConn.CreateCommand();
-                objCmd.CommandTimeout = timeout * 1000;
+                objCmd.CommandTimeout = timeout;
                 objCmd.CommandText = strSQL;
                 k = objCmd.ExecuteNonQuery();
                 objConn.Close();
@@ -262,10 +262,10 @@ namespace jssqlserverobject
                 {
                     objCmd.Dispose();
 
-                    j = "Select Top 1 " + IDName + " From " + TableName + "";
+                    j = "Select Top 1 " + IDName + " From " + TableName + " Where " + IDName + "=@@IDENTITY";
                     if (Filter.Trim() != "")
                     {
-                        j = j + " Where " + Filter;
+                        j = j + " And (" + Filter + ")";
                     }
                     j = j + " Order By " + IDName + " Desc";
                     objCmd = objConn.CreateCommand();
@@ -326,22 +326,22 @@ namespace jssqlserverobject
                 objConn = new System.Data.SqlClient.SqlConnection(ConnectionString);
                 objConn.Open();
                 objCmd = objConn.CreateCommand();
-                objCmd.CommandTimeout = timeout * 1000;
+                objCmd.CommandTimeout = timeout;
                 objCmd.CommandText = strSQL;
                 if (objCmd.ExecuteNonQuery() > 0)
                 {
                     objCmd.Dispose();
 
-                    j = "Select Top 1 " + IDName + " From " + TableName + "";
+                    j = "Select Top 1 " + IDName + " From " + TableName + " Where " + IDName + "=@@IDENTITY";
                     if (Filter.Trim() != "")
                     {
-                        j = j + " Where " + Filter;
+                        j = j + " And (" + Filter + ")";
                     }
                     j = j + " Order By " + IDName + " Desc";
                     objCmd = objConn.CreateCommand();
                     s = 4;
                     objCmd.CommandText = j;
-                    objCmd.CommandTimeout = timeout * 1000;
+                    objCmd.CommandTimeout = timeout;
                     objRd = objCmd.ExecuteReader();
 
                     s = 5;
@@ -434,7 +434,7 @@ namespace jssqlserverobject
                 objConn = new System.Data.SqlClient.SqlConnection(ConnectionString);
                 objConn.Open();
                 objCmd = objConn.CreateCommand();
-                objCmd.CommandTimeout = timeout * 1000;
+                objCmd.CommandTimeout = timeout;
                 objCmd.CommandText = strSQL;
                 objDA = new System.Data.SqlClient.SqlDataAdapter(objCmd);
                 objDS = new System.Data.DataSet();
@@ -589,6 +589,7 @@ namespace jssqlserverobject
                 objConn = new System.Data.SqlClient.SqlConnection(ConnectionString);
                 objConn.Open();
                 objDA = new System.Data.SqlClient.SqlDataAdapter(strSQL, objConn);
+                objDA.SelectCommand.CommandTimeout = timeout;
                 objDS = new System.Data.DataSet();
                 objDS.Tables.Clear();
                 objDA.Fill(objDS, dtName);
@@ -682,7 +683,7 @@ namespace jssqlserverobject
                 objConn = new System.Data.SqlClient.SqlConnection(ConnectionString);
                 objConn.Open();
                 objCmd = objConn.CreateCommand();
-                objCmd.CommandTimeout = timeout * 1000;
+                objCmd.CommandTimeout = timeout;
                 objCmd.CommandText = strSQL;
                 objDA = new System.Data.SqlClient.SqlDataAdapter(objCmd);
                 objDS = new System.Data.DataSet();
@@ -781,7 +782,7 @@ namespace jssqlserverobject
                 objConn = new System.Data.SqlClient.SqlConnection(ConnectionString);
                 objConn.Open();
                 objCmd = objConn.CreateCommand();
-                objCmd.CommandTimeout = timeout * 1000;
+                objCmd.CommandTimeout = timeout;
                 objCmd.CommandText = strSQL;
                 objDr = objCmd.ExecuteReader();
 
@@ -974,7 +975,7 @@ namespace jssqlserverobject
                 objConn = new System.Data.SqlClient.SqlConnection(ConnectionString);
                 objConn.Open();
                 objCmd = new System.Data.SqlClient.SqlCommand(strSQL, objConn);
-                objCmd.CommandTimeout = timeout * 1000;
+                objCmd.CommandTimeout = timeout;
                 objDR = objCmd.ExecuteReader();
                 objDT = new System.Data.DataTable();
                 objDT.Columns.Add(new System.Data.DataColumn("id", typeof(Int64)));
@@ -1133,6 +1134,10 @@ namespace jssqlserverobject
             }
             finally
             {
+                if (objConn != null)
+                {
+                    objConn.Dispose();
+                }
                 objConn = null;
                 objCmd = null;
                 objDR = null;
@@ -1165,7 +1170,7 @@ namespace jssqlserverobject
                 objConn.Open();
                 objCmd = objConn.CreateCommand();
                 objCmd.CommandText = strsql;
-                objCmd.CommandTimeout = timeout * 1000;
+                objCmd.CommandTimeout = timeout;
                 objDR = objCmd.ExecuteReader();
                 string Tmp = "0";
                 if (objDR.Read())
@@ -1183,6 +1188,10 @@ namespace jssqlserverobject
             }
             finally
             {
+                if (objConn != null)
+                {
+                    objConn.Dispose();
+                }
                 objConn = null;
                 objCmd = null;
                 objDR = null;
@@ -1212,7 +1221,7 @@ namespace jssqlserverobject
                                     "from " + TableName + " " + whereFilter;
                 if (timeout > 0)
                 {
-                    objCmd.CommandTimeout = timeout * 1000;
+                    objCmd.CommandTimeout = timeout;
                 }
                 objDR = objCmd.ExecuteReader();
                 if (objDR.Read())
@@ -1229,6 +1238,10 @@ namespace jssqlserverobject
             }
             finally
             {
+                if (objConn != null)
+                {
+                    objConn.Dispose();
+                }
                 objConn = null;
                 objCmd = null;
                 objDR = null;
@@ -1306,10 +1319,12 @@ namespace jssqlserverobject
         /// <param name="sImagePath">要写入的文件的路径</param>
         public Int32 InsertImageToField(string ConnectionString, string sTable, string sFeild, string sFilter, string sImagePath)
         {
+            System.Data.SqlClient.SqlConnection objConn = null;
+            System.IO.FileStream fs = null;
             try
             {
 
-                System.Data.SqlClient.SqlConnection objConn = new System.Data.SqlClient.SqlConnection(ConnectionString);
+                objConn = new System.Data.SqlClient.SqlConnection(ConnectionString);
                 System.Data.SqlClient.SqlCommand objCmd = new System.Data.SqlClient.SqlCommand("update " + sTable + " set " + sFeild + "=@Image Where " + sFilter + "", objConn);
                 string fileName = sImagePath;
 
@@ -1317,7 +1332,7 @@ namespace jssqlserverobject
                 {
                     return 0;
                 }
-                System.IO.FileStream fs = new System.IO.FileStream(fileName, System.IO.FileMode.Open, System.IO.FileAccess.Read);
+                fs = new System.IO.FileStream(fileName, System.IO.FileMode.Open, System.IO.FileAccess.Read);
                 byte[] byteData = new byte[fs.Length];
                 fs.Read(byteData, 0, byteData.Length);
                 //读完关闭文件流
@@ -1334,25 +1349,38 @@ namespace jssqlserverobject
             {
                 brarilia.MainClass.RecordErrlog(ex.Message.ToString(), "SQLServerHanlde", "InsertImageToField", sImagePath);
                 return 0;
+            }
+            finally
+            {
+                if (fs != null)
+                {
+                    fs.Close();
+                }
+                if (objConn != null)
+                {
+                    objConn.Dispose();
+                }
             }
         }
         #endregion
         #region "将图片内容写入数据库(设置超时时间)"
         public Int32 InsertImageToField(string ConnectionString, string sTable, string sFeild, string sFilter, string sImagePath,int timeout)
         {
+            System.Data.SqlClient.SqlConnection objConn = null;
+            System.IO.FileStream fs = null;
             try
             {
 
-                System.Data.SqlClient.SqlConnection objConn = new System.Data.SqlClient.SqlConnection(ConnectionString);
+                objConn = new System.Data.SqlClient.SqlConnection(ConnectionString);
                 System.Data.SqlClient.SqlCommand objCmd = new System.Data.SqlClient.SqlCommand("update " + sTable + " set " + sFeild + "=@Image Where " + sFilter + "", objConn);
-                objCmd.CommandTimeout = timeout * 1000;
+                objCmd.CommandTimeout = timeout;
                 string fileName = sImagePath;
 
                 if (!System.IO.File.Exists(fileName))
                 {
                     return 0;
                 }
-                System.IO.FileStream fs = new System.IO.FileStream(fileName, System.IO.FileMode.Open, System.IO.FileAccess.Read);
+                fs = new System.IO.FileStream(fileName, System.IO.FileMode.Open, System.IO.FileAccess.Read);
                 byte[] byteData = new byte[fs.Length];
                 fs.Read(byteData, 0, byteData.Length);
                 //读完关闭文件流
@@ -1369,6 +1397,17 @@ namespace jssqlserverobject
             {
                 brarilia.MainClass.RecordErrlog(ex.Message.ToString(), "SQLServerHanlde", "InsertImageToField", sImagePath);
                 return 0;
+            }
+            finally
+            {
+                if (fs != null)
+                {
+                    fs.Close();
+                }
+                if (objConn != null)
+                {
+                    objConn.Dispose();
+                }
             }
         }
         #endregion
@@ -1431,7 +1470,7 @@ namespace jssqlserverobject
                 objConn = new System.Data.SqlClient.SqlConnection(ConnectionString);
                 objConn.Open();
                 objCmd = objConn.CreateCommand();
-                objCmd.CommandTimeout = timeout * 1000;
+                objCmd.CommandTimeout = timeout;
                 objCmd.CommandType = System.Data.CommandType.Text;
                 objCmd.CommandText = strSQL;
                 objDR = objCmd.ExecuteReader();
@@ -1502,6 +1541,7 @@ namespace jssqlserverobject
                 }
                 if (objConn != null)
                 {
+                    objConn.Dispose();
                     objConn = null;
                 }
             }
@@ -1520,7 +1560,7 @@ namespace jssqlserverobject
                 objConn = new System.Data.SqlClient.SqlConnection(ConnectionString);
                 objConn.Open();
                 objCmd = objConn.CreateCommand();
-                objCmd.CommandTimeout = timeout * 1000;
+                objCmd.CommandTimeout = timeout;
                 objCmd.CommandText = "select count(record_id) as tcount from record " + whereFilter;
                 objDR = objCmd.ExecuteReader();
                 if (objDR.Read())
@@ -1547,6 +1587,7 @@ namespace jssqlserverobject
                 }
                 if (objConn != null)
                 {
+                    objConn.Dispose();
                     objConn = null;
                 }
             }
@@ -1568,7 +1609,7 @@ namespace jssqlserverobject
                 objCmd = objConn.CreateCommand();
                 if (timeout > 0)
                 {
-                    objCmd.CommandTimeout = timeout * 1000;
+                    objCmd.CommandTimeout = timeout;
                 }
                 objCmd.CommandText = "select count(" + MainField + ") as tcount from " + Tablename + " " + whereFilter;
                 objDR = objCmd.ExecuteReader();
@@ -1596,6 +1637,7 @@ namespace jssqlserverobject
                 }
                 if (objConn != null)
                 {
+                    objConn.Dispose();
                     objConn = null;
                 }
             }
@@ -1622,7 +1664,7 @@ namespace jssqlserverobject
                 objCmd.CommandText = "select record_id,record_recordfilename from "+TableName+" "+whereFilter;
                 if (timeout > 0)
                 {
-                    objCmd.CommandTimeout = timeout * 1000;
+                    objCmd.CommandTimeout = timeout;
                 }
                 objDR = objCmd.ExecuteReader();
                 System.Collections.Generic.List<string[]> rows = new System.Collections.Generic.List<string[]>();
@@ -1661,6 +1703,7 @@ namespace jssqlserverobject
             {
                 if (objConn != null)
                 {
+                    objConn.Dispose();
                     objConn = null;
                 }
                 if (objCmd != null)
@@ -1691,6 +1734,7 @@ namespace jssqlserverobject
                 objConn.Open();
                 string strSQL = "SELECT [Name] From sysobjects WHERE xtype='U' Order By [Name]";
                 objDA = new System.Data.SqlClient.SqlDataAdapter(strSQL, objConn);
+                objDA.SelectCommand.CommandTimeout = timeout;
                 objDS = new System.Data.DataSet();
                 objDS.Tables.Clear();
                 objDA.Fill(objDS, "tnames");
@@ -1722,6 +1766,9 @@ namespace jssqlserverobject
         public string DownloadVoiceFromDatabase(string FilePath, string ConnectionString, string sql)
         {
             string FileName = "";
+            System.Data.SqlClient.SqlConnection myConnection = null;
+            System.Data.SqlClient.SqlDataReader myReader = null;
+            System.IO.FileStream fs = null;
             try
             {
                 //如果文件存在则删除
@@ -1736,12 +1783,12 @@ namespace jssqlserverobject
                     }
                 }
                 //开始下载录音文件
-                System.Data.SqlClient.SqlConnection myConnection = new System.Data.SqlClient.SqlConnection(ConnectionString);
+                myConnection = new System.Data.SqlClient.SqlConnection(ConnectionString);
                 myConnection.Open();
                 System.Data.SqlClient.SqlCommand myCommand = myConnection.CreateCommand();
                 myCommand.CommandText = sql;
                 myCommand.CommandType = System.Data.CommandType.Text;
-                System.Data.SqlClient.SqlDataReader myReader = myCommand.ExecuteReader();
+                myReader = myCommand.ExecuteReader();
                 //Always call Read before accessing data.
                 myReader.Read();
                 if (myReader.HasRows)
@@ -1749,7 +1796,7 @@ namespace jssqlserverobject
                     byte[] buffer = new byte[Convert.ToInt32(myReader.GetBytes(0, 0, null, 0, System.Int32.MaxValue))];
                     myReader.GetBytes(0, 0, buffer, 0, buffer.Length);
                     myReader.Close();
-                    System.IO.FileStream fs = new System.IO.FileStream(FilePath,System.IO.FileMode.Create);
+                    fs = new System.IO.FileStream(FilePath,System.IO.FileMode.Create);
                     fs.Write(buffer, 0, buffer.Length);
                     fs.Close();
                     myConnection.Close();
@@ -1766,6 +1813,21 @@ namespace jssqlserverobject
             catch (Exception ex)
             {
                 brarilia.MainClass.RecordErrlog(ex.Message.Trim(), "jssqlserverobject", "DownloadVoiceFromDatabase", FilePath + ";" + sql);
+            }
+            finally
+            {
+                if (fs != null)
+                {
+                    fs.Close();
+                }
+                if (myReader != null)
+                {
+                    myReader.Dispose();
+                }
+                if (myConnection != null)
+                {
+                    myConnection.Dispose();
+                }
             }
             return FileName;
         }

@@ -80,9 +80,8 @@ namespace jsupdate
 				if (udt.Rows.Count>0)
 				{
 					DataView dv=new DataView(udt);
-					// Scripts run in order of the trimmed name, so the first two characters of the
-					// file name play no part in ordering.
-					dv.Sort="name asc";
+					// Scripts run in order of the file name, numbered prefix first.
+					dv.Sort="path asc";
 					for (int i=0;i<dv.Count;i++)
 					{
 						try
@@ -101,6 +100,7 @@ namespace jsupdate
 						catch (Exception er)
 						{
 							brarilia.MainClass.RecordErrlog(er.Message,"jsupdate","StartUpdate",strSql);
+							filename="";
 						}
 						finally
 						{
@@ -108,8 +108,7 @@ namespace jsupdate
 							{
 								if(filename!="")
 								{
-									// Runs whether or not the script succeeded, so a failed script
-									// is removed and never retried.
+									// A script that threw keeps its file, to be tried again.
 									File.Delete(filename);
 								}
 							}

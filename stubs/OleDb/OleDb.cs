@@ -35,6 +35,11 @@ namespace System.Data.OleDb
 			Inner.Open();
 		}
 
+		public ConnectionState State
+		{
+			get { return Inner.State; }
+		}
+
 		public void Close()
 		{
 			Inner.Close();

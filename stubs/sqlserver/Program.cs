@@ -2,7 +2,7 @@
 // SqlClient (pre-login without encryption, login, SQL batches, sp_executesql with NVARCHAR and binary parameters,
 // results, errors) and hands the SQL to SQLite, one file <database>.db a database under a data folder. Of the
 // T-SQL, only what SQLite lacks is turned into SQLite's: "Select Top N ...", sysobjects with xtype 'U',
-// "Backup database [x] to disk='...'" (a copy of that database's file) and an IDENTITY primary key.
+// "Backup database [x] to disk='...'" (a copy of that database's file), @@IDENTITY and an IDENTITY primary key.
 // Usage: mono sqlserver.exe <port> <data folder>
 using System;
 using System.Collections.Generic;
