@@ -910,9 +910,9 @@ namespace jsdataoperate
         /// <param name="sDirectory">数据库更新脚本的存放路径</param>
         public static void CheckAndExcuteUpdateScript(string sConnectionString, int intDBType, string sDirectory)
         {
-            // Runs every *.jss script in sDirectory against the given database, then deletes each
-            // file. A script is tried at most once. After its file is deleted it is never run
-            // again, even if it failed.
+            // Runs the *.jss scripts in sDirectory that are for the given database (a_, s_ or m_
+            // before the name, or none for every type), then deletes each file. A script is tried
+            // at most once. After its file is deleted it is never run again, even if it failed.
             string sContent = string.Empty;
             Application.DoEvents();
 
