@@ -33,7 +33,7 @@ namespace jsmysqlobject
 
         public static MainClass Instance()
         {
-            if ((object)_Instance == null)
+            if (_Instance == null)
             {
                 _Instance = new MainClass();
             }
@@ -82,7 +82,7 @@ namespace jsmysqlobject
             }
             finally
             {
-                if ((object)sqlcon != null)
+                if (sqlcon != null)
                 {
                     sqlcon.Close();
                     sqlcon.Dispose();
@@ -120,7 +120,7 @@ namespace jsmysqlobject
             }
             finally
             {
-                if ((object)sqlcon != null)
+                if (sqlcon != null)
                 {
                     sqlcon.Close();
                     sqlcon.Dispose();
@@ -157,7 +157,7 @@ namespace jsmysqlobject
             }
             finally
             {
-                if ((object)sqlcon != null)
+                if (sqlcon != null)
                 {
                     sqlcon.Close();
                     sqlcon.Dispose();
@@ -195,7 +195,7 @@ namespace jsmysqlobject
             }
             finally
             {
-                if ((object)sqlcon != null)
+                if (sqlcon != null)
                 {
                     sqlcon.Close();
                     sqlcon.Dispose();
@@ -256,7 +256,7 @@ namespace jsmysqlobject
             }
             finally
             {
-                if ((object)sqlcon != null)
+                if (sqlcon != null)
                 {
                     sqlcon.Close();
                     sqlcon.Dispose();
@@ -315,7 +315,7 @@ namespace jsmysqlobject
             }
             finally
             {
-                if ((object)sqlcon != null)
+                if (sqlcon != null)
                 {
                     sqlcon.Close();
                     sqlcon.Dispose();
@@ -349,7 +349,7 @@ namespace jsmysqlobject
             }
             finally
             {
-                if ((object)conn != null)
+                if (conn != null)
                 {
                     conn.Close();
                     conn.Dispose();
@@ -383,7 +383,7 @@ namespace jsmysqlobject
             }
             finally
             {
-                if ((object)conn != null)
+                if (conn != null)
                 {
                     conn.Close();
                     conn.Dispose();
@@ -428,7 +428,7 @@ namespace jsmysqlobject
             }
             finally
             {
-                if ((object)conn != null)
+                if (conn != null)
                 {
                     conn.Close();
                     conn.Dispose();
@@ -465,7 +465,7 @@ namespace jsmysqlobject
             }
             finally
             {
-                if ((object)conn != null)
+                if (conn != null)
                 {
                     conn.Close();
                     conn.Dispose();
@@ -502,7 +502,7 @@ namespace jsmysqlobject
             }
             finally
             {
-                if ((object)conn != null)
+                if (conn != null)
                 {
                     conn.Close();
                     conn.Dispose();
@@ -545,7 +545,7 @@ namespace jsmysqlobject
             }
             finally
             {
-                if ((object)conn != null)
+                if (conn != null)
                 {
                     conn.Close();
                     conn.Dispose();
@@ -585,7 +585,7 @@ namespace jsmysqlobject
             }
             finally
             {
-                if ((object)conn != null)
+                if (conn != null)
                 {
                     conn.Close();
                     conn.Dispose();
@@ -626,7 +626,7 @@ namespace jsmysqlobject
             }
             finally
             {
-                if ((object)sqlcon != null)
+                if (sqlcon != null)
                 {
                     sqlcon.Close();
                     sqlcon.Dispose();
@@ -665,7 +665,7 @@ namespace jsmysqlobject
             }
             finally
             {
-                if ((object)sqlcon != null)
+                if (sqlcon != null)
                 {
                     sqlcon.Close();
                     sqlcon.Dispose();
@@ -828,7 +828,7 @@ namespace jsmysqlobject
             }
             finally
             {
-                if ((object)sqlcon != null)
+                if (sqlcon != null)
                 {
                     sqlcon.Close();
                     sqlcon.Dispose();
@@ -951,7 +951,7 @@ namespace jsmysqlobject
             }
             finally
             {
-                if ((object)sqlcon != null)
+                if (sqlcon != null)
                 {
                     sqlcon.Close();
                     sqlcon.Dispose();
@@ -964,7 +964,7 @@ namespace jsmysqlobject
         private string GetContent(object obj)
         {
             string curStr = "";
-            if ((object)obj != null)
+            if (obj != null)
             {
                 curStr = obj.ToString();
             }
@@ -974,7 +974,7 @@ namespace jsmysqlobject
         private bool GetContentBool(object obj)
         {
             bool bRelt = false;
-            if ((object)obj != null)
+            if (obj != null)
             {
                 bRelt = Convert.ToBoolean(obj);
             }
@@ -986,7 +986,7 @@ namespace jsmysqlobject
             long lReturnValue = 0;
             try
             {
-                if ((object)obj != null)
+                if (obj != null)
                 {
                     lReturnValue = Convert.ToInt64(obj);
                 }
@@ -1029,7 +1029,7 @@ namespace jsmysqlobject
             }
             finally
             {
-                if ((object)sqlcon != null)
+                if (sqlcon != null)
                 {
                     sqlcon.Close();
                     sqlcon.Dispose();
@@ -1073,7 +1073,7 @@ namespace jsmysqlobject
             }
             finally
             {
-                if ((object)sqlcon != null)
+                if (sqlcon != null)
                 {
                     sqlcon.Close();
                     sqlcon.Dispose();
@@ -1111,7 +1111,7 @@ namespace jsmysqlobject
             }
             finally
             {
-                if ((object)sqlcon != null)
+                if (sqlcon != null)
                 {
                     sqlcon.Close();
                     sqlcon.Dispose();
@@ -1197,7 +1197,7 @@ namespace jsmysqlobject
             }
             finally
             {
-                if ((object)conn != null)
+                if (conn != null)
                 {
                     conn.Close();
                     conn.Dispose();
@@ -1238,7 +1238,7 @@ namespace jsmysqlobject
             }
             finally
             {
-                if ((object)conn != null)
+                if (conn != null)
                 {
                     conn.Close();
                     conn.Dispose();
@@ -1276,7 +1276,7 @@ namespace jsmysqlobject
             }
             finally
             {
-                if ((object)sqlcon != null)
+                if (sqlcon != null)
                 {
                     sqlcon.Close();
                     sqlcon.Dispose();
@@ -1315,7 +1315,7 @@ namespace jsmysqlobject
             }
             finally
             {
-                if ((object)sqlcon != null)
+                if (sqlcon != null)
                 {
                     sqlcon.Close();
                     sqlcon.Dispose();
@@ -1354,7 +1354,7 @@ namespace jsmysqlobject
             }
             finally
             {
-                if ((object)sqlcon != null)
+                if (sqlcon != null)
                 {
                     sqlcon.Close();
                     sqlcon.Dispose();
@@ -1416,7 +1416,7 @@ namespace jsmysqlobject
             }
             finally
             {
-                if ((object)sqlcon != null)
+                if (sqlcon != null)
                 {
                     sqlcon.Close();
                     sqlcon.Dispose();
@@ -1451,7 +1451,7 @@ namespace jsmysqlobject
             }
             finally
             {
-                if ((object)conn != null)
+                if (conn != null)
                 {
                     conn.Close();
                     conn.Dispose();
@@ -1507,7 +1507,7 @@ namespace jsmysqlobject
             }
             finally
             {
-                if ((object)sqlcon != null)
+                if (sqlcon != null)
                 {
                     sqlcon.Close();
                     sqlcon.Dispose();
