@@ -1469,11 +1469,11 @@ namespace jsaccessobject
 					return "";
 				}
 
-				System.Int64 num = Convert.ToInt32(dr.GetBytes(0,0,null,0,int.MaxValue));
+				int byteCount = Convert.ToInt32(dr.GetBytes(0,0,null,0,int.MaxValue));
                 
-				byte[] streamByte = new byte[Convert.ToInt32(num)];
+				byte[] streamByte = new byte[byteCount];
 
-				dr.GetBytes(0,(long)0,streamByte,0,streamByte.Length);
+				dr.GetBytes(0,0,streamByte,0,streamByte.Length);
 
 				dr.Close();
 	

@@ -36,7 +36,7 @@ namespace jsupdate
 			string strSql="";
 			DataTable udt=null;
 			string filename="";
-			string tablename="";
+			string scriptname="";
 			string version="access";
 			if (intDBType==1)
 			{
@@ -61,20 +61,20 @@ namespace jsupdate
 					try
 					{
 						filename=files[i].FullName;
-						tablename=files[i].Name;
+						scriptname=files[i].Name;
 						// The name drops its first two characters and the four-character ".udb"
 						// suffix, so "01addcol.udb" becomes "addcol"; names shorter than six
 						// characters throw here and are logged and skipped.
-						tablename=tablename.Substring(2);
-						tablename=tablename.Substring(0,tablename.Length-4);
+						scriptname=scriptname.Substring(2);
+						scriptname=scriptname.Substring(0,scriptname.Length-4);
 						DataRow ndr=udt.NewRow();
-						ndr["name"]=tablename;
+						ndr["name"]=scriptname;
 						ndr["path"]=filename;
 						udt.Rows.Add(ndr);
 					}
 					catch(Exception er)
 					{
-						brarilia.MainClass.RecordErrlog(er.Message,"jsupdate","StartUpdate",filename+":"+tablename);
+						brarilia.MainClass.RecordErrlog(er.Message,"jsupdate","StartUpdate",filename+":"+scriptname);
 					}
 				}
 				if (udt.Rows.Count>0)

@@ -263,8 +263,7 @@ namespace tornenia
             }
             catch (Exception er)
             {
-                string strMessage = er.Message;
-                brarilia.MainClass.RecordErrlog(strMessage, "calloutfactory","InsertcalloutRecord",sql);
+                brarilia.MainClass.RecordErrlog(er.Message, "calloutfactory","InsertcalloutRecord",sql);
             }
             return rst;
         }
@@ -288,8 +287,7 @@ namespace tornenia
             }
             catch (Exception er)
             {
-                string strMessage = er.Message;
-                brarilia.MainClass.RecordErrlog(strMessage, "calloutfactory", "UpdatecalloutRecord",sql);
+                brarilia.MainClass.RecordErrlog(er.Message, "calloutfactory", "UpdatecalloutRecord",sql);
             }
             return rst;
         }
@@ -332,8 +330,7 @@ namespace tornenia
             }
             catch (Exception er)
             {
-                string strMessage = er.Message;
-                brarilia.MainClass.RecordErrlog(strMessage, "calloutfactory", "GetcalloutObject",sql);
+                brarilia.MainClass.RecordErrlog(er.Message, "calloutfactory", "GetcalloutObject",sql);
             }
             return myrecord;
         }
