@@ -23,8 +23,8 @@ namespace brarilia
 			
 				DateTime nowTime = DateTime.Now;
 				string strTime = string.Format("{0:yyyy-MM-dd HH:mm:ss}", nowTime);
-				string strRecord = "<" + strTime + "> " + errInfo.Trim() + ";" + strMod + ";" + strProc + ";" + strInfo;
 				// If errInfo is null, this throws and the entry is silently dropped.
+				string strRecord = "<" + strTime + "> " + errInfo.Trim() + ";" + strMod + ";" + strProc + ";" + strInfo;
 				Directory.CreateDirectory(AppDomain.CurrentDomain.BaseDirectory + "\\errorlog");
 				File.AppendAllText(filePath, strRecord + "\r\n");
 				// Runs after the append, so the entry that crosses the limit moves with the old

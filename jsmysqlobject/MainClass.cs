@@ -1167,8 +1167,7 @@ namespace jsmysqlobject
                 conn = new MySqlConnection(ConnectionString);
                 conn.Open();
                 MySqlCommand cmd = new MySqlCommand("update " + sTable + " set " + sFeild + "=@Image Where " + sFilter, conn);
-                string fileName;
-                fileName = sImagePath;
+                string fileName = sImagePath;
                 System.IO.FileStream fs;
                 byte[] imgbytearray;
                 if (System.IO.File.Exists(fileName))
